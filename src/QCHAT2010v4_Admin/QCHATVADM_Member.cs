@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
 using System.Data;
-using dotnetCHARTING;
 using System.Data.SqlClient;
 
 namespace QCHAT2010v4_Admin
@@ -252,7 +251,7 @@ namespace QCHAT2010v4_Admin
                 string theAcc = QCHAT_Code.Myfuncation.Firecode(txtname.Text.Trim());
                 if (theAcc != "")
                 {
-                    Response.Redirect("member.aspx?so=1&acc=" + theAcc + "&tj=1&kb=0&PageNo=1");
+                    Response.Redirect("Member.aspx?so=1&acc=" + theAcc + "&tj=1&kb=0&PageNo=1");
                 }
             }
             else
@@ -273,7 +272,7 @@ namespace QCHAT2010v4_Admin
                         tj = "3";
                         break;
                 }
-                 Response.Redirect("member.aspx?so=2&acc=q&tj=" + tj + "&kb=" + theKB+"&PageNo=1");
+                 Response.Redirect("Member.aspx?so=2&acc=q&tj=" + tj + "&kb=" + theKB+"&PageNo=1");
 
                 }
             }  

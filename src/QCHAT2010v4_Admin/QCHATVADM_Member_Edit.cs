@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 
 using System.Data;
-using dotnetCHARTING;
 using System.Data.SqlClient;
 
 

@@ -35,7 +35,7 @@ namespace QCHAT2010v4_Admin
                         string CheckCode = _mc.GetCookie("CheckCode");  //取cookie中的验证码
                         if (logcode != CheckCode)                       //验证码不对则登陆失败
                         {
-                            Response.Write("<script>alert('对不起，您输入的验证码错误!');window.document.location.href='login.html';</Script>");
+                            Response.Write("<script>alert('对不起，您输入的验证码错误!');window.document.location.href='Login.html';</Script>");
                         }
                         else
                         {
@@ -65,7 +65,7 @@ namespace QCHAT2010v4_Admin
                                 this.urright = "Statistics.aspx";
                             }
                             else
-                                Response.Write("<script>alert('对不起，您输入的帐号密码不正确!');window.document.location.href='login.html';</Script>");
+                                Response.Write("<script>alert('对不起，您输入的帐号密码不正确!');window.document.location.href='Login.html';</Script>");
                         }
                         #endregion
                     }

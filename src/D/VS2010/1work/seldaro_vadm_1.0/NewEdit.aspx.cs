@@ -8,7 +8,6 @@ using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
-using Maticsoft.DBUtility;
 using QCHAT_Code;
 
 namespace QCHAT2010v4_Admin
