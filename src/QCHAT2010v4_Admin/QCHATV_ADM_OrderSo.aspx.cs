@@ -114,7 +114,7 @@ namespace QCHAT2010v4_Admin
             string sql = "select A.orderid,A.manid,A.orderamount,B.ctitle,A.ordertime,A.dealId,A.payip,A.isvip,A.payStatus,D.hostTitel as fz from Q_Order A,Q_Order_class B,Q_member_info C,Q_Host_Class D where A.manid=C.manid and C.hostid=D.hid and A.cid=B.cid " + so + " order by A.ordertime Desc";
             string sqlcount = "select count(*) from Q_Order A,Q_Order_class B,Q_member_info C,Q_Host_Class D where A.manid=C.manid and C.hostid=D.hid and A.cid=B.cid " + so;
             MyPaper1.RecordCount = ADO.GetCount(sqlcount);
-            MyPaper1.PageUrl = "?so=2&Acc=" + Acc + "&begin=" + begin + "&end=" + end + "&Channel=" + Channel + "&girl=" + girl + "&RmbWhere=" + RmbWhere + "&Rmb=" + Rmb + "&";
+            MyPaper1.PageUrl = "?so=2&Acc=" + Acc + "&begin=" + QCHAT_Code.Myfuncation.Firecode(Request.QueryString["begin"]) + "&end=" + QCHAT_Code.Myfuncation.Firecode(Request.QueryString["end"]) + "&Channel=" + Channel + "&girl=" + girl + "&RmbWhere=" + RmbWhere + "&Rmb=" + Rmb + "&";
 
             DataSet myDataSet = new DataSet();
             System.Data.SqlClient.SqlDataAdapter mySqlDataAdapter = ADO.GetDataAdapter(sql);

@@ -1,0 +1,24 @@
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="Order.aspx.cs" Inherits="QCHAT2010v4_Admin.QCHATVADM_Order" %>
+<%@ Register TagPrefix="cc1" Namespace="MyPaperControls" Assembly="QCHAT2010v4_Admin" %>
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head>
+<meta http-equiv="Content-Type" content="text/html; charset=utf-8" />
+<title>已支付订单</title>
+</head>
+<body>
+<form id="Form1" runat="server">
+<p>帐号：<asp:TextBox ID="txtAcc" runat="server" /> 日期：<asp:TextBox ID="txtBeginDate" runat="server" /> 至 <asp:TextBox ID="txtEndDate" runat="server" />
+  <asp:Button ID="btnso" runat="server" Text="查询" OnClick="btnso_Click" /> <a href="Order_3.aspx">失败订单</a></p>
+<table>
+  <tr><th colspan="11">已支付订单</th></tr>
+  <tr><td>订单号</td><td>帐号</td><td>金额</td><td>通道</td><td>时间</td><td>交易号</td><td>IP</td><td>主播</td><td>状态</td><td>分站</td><td>联盟</td></tr>
+  <asp:Repeater ID="Repeater1" runat="server"><ItemTemplate>
+  <tr><td><%# Eval("orderid") %></td><td><a href="Member_Edit.aspx?userid=<%# Eval("manid") %>"><%# Eval("manid") %></a></td><td><%# Eval("dealamount") %></td><td><%# Eval("ctitle") %></td><td><%# Eval("ordertime", "{0:yyyy-MM-dd HH:mm:ss}") %></td><td><%# Eval("dealId") %></td><td><%# Eval("payip") %></td><td><%# Eval("isvip") %></td><td><%# Eval("payStatus").ToString() == "0" ? "已支付" : "未支付" %></td><td><%# Eval("fz") %></td><td><%# Eval("uid") %></td></tr>
+  </ItemTemplate></asp:Repeater>
+  <tr><td colspan="11"><asp:Label ID="lbsum" runat="server" /></td></tr>
+</table>
+<cc1:MyPaper ID="MyPaper1" runat="server" PageSize="20" />
+</form>
+</body>
+</html>
