@@ -47,7 +47,7 @@ namespace QCHAT2010v4_Admin
             string sqlAdmin = "select A.bid,A.account,A.bpmoney,A.bdmoney,A.btimeadd,A.btimeover,A.bzt,A.babout from Q_Union_Billing A,Q_Union B where A.account=B.account and B.isManager='" + Manger + "' order by A.bid Desc";
             string sqlCount = "select count(*) from Q_Union_Billing A,Q_Union B where A.account=B.account and B.isManager='" + Manger + "'";
             MyPaper1.RecordCount = mydb.GetCount(sqlCount);
-            MyPaper1.PageUrl = "?";
+            MyPaper1.PageUrl = "?Mid=" + Server.UrlEncode(Manger) + "&";
             DataSet myds = new DataSet();
             SqlDataAdapter myda = mydb.GetDataAdapter(sqlAdmin);
             myda.Fill(myds, MyPaper1.DataSet_StartIndex, MyPaper1.PageSize, "PayUList");
