@@ -44,7 +44,7 @@ namespace QCHAT2010v4_Admin
         {
             if (this.FileUpload1.FileName != "")
             {
-                if (this.FileUpload1.PostedFile.ContentType == "image/pjpeg" || this.FileUpload1.PostedFile.ContentType == "image/gif")
+                if (this.FileUpload1.PostedFile.ContentType == "image/pjpeg" || this.FileUpload1.PostedFile.ContentType == "image/jpeg" || this.FileUpload1.PostedFile.ContentType == "image/gif")
                 {
                     if (this.FileUpload1.PostedFile.ContentLength > 20024)
                     {
