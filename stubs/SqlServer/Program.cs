@@ -231,14 +231,6 @@ class Session
     void Statement(string tsql, ushort more)
     {
         string verb = Regex.Match(tsql, @"^\w+").Value.ToLowerInvariant();
-        if (Regex.IsMatch(tsql, @"^begin\s+tran(saction)?\b", RegexOptions.IgnoreCase))
-        { tx?.Rollback(); tx = db.BeginTransaction(); txId = Interlocked.Increment(ref nextTx); Done(more, 0, 0); return; }
-        if (verb is "commit" or "rollback")
-        {
-            if (tx != null) { if (verb == "commit") tx.Commit(); else tx.Rollback(); tx = null; txId = 0; }
-            Done(more, 0, 0); return;
-        }
-        if (verb is "set" or "use" or "print") { Done(more, 0, 0); return; }
 
         using var cmd = db.CreateCommand();
         cmd.CommandText = Translate.ToSqlite(tsql);
@@ -258,7 +250,7 @@ class Session
         for (int i = 0; i < n; i++)
         {
             try { decl[i] = r.GetDataTypeName(i); } catch { decl[i] = ""; }
-            if (decl[i] is "INTEGER" or "REAL" or "TEXT" or "BLOB") decl[i] = "";   // Microsoft.Data.Sqlite's guess from the value, not a declaration
+            if (decl[i] is "INTEGER" or "REAL" or "TEXT") decl[i] = "";   // Microsoft.Data.Sqlite's guess from the value, not a declaration
             decl[i] = decl[i].ToLowerInvariant();
         }
         var rows = new List<object[]>();
@@ -294,7 +286,7 @@ class Session
         rowsSent = rows.Count;
     }
 
-    static readonly string[] DateFormats = { "yyyy-MM-dd HH:mm:ss", "yyyy-MM-dd HH:mm:ss.FFFFFFF", "yyyy-MM-dd", "yyyy-MM-ddTHH:mm:ss", "yyyy-MM-ddTHH:mm:ss.FFFFFFF", "yyyy-M-d H:m:s", "yyyy/M/d H:m:s", "yyyy/M/d", "yyyy-M-d" };
+    static readonly string[] DateFormats = { "yyyy-MM-dd HH:mm:ss", "yyyy-MM-dd HH:mm:ss.FFFFFFF", "yyyy-MM-dd", "yyyy-M-d H:m:s", "yyyy-M-d" };
     static bool ParseDate(object v, out DateTime d)
     {
         d = default;
@@ -303,10 +295,10 @@ class Session
 
     static Kind ChooseKind(string decl, List<object> vals)
     {
-        bool anyReal = vals.Any(v => v is double), anyBlob = vals.Any(v => v is byte[]);
-        bool anyStr = vals.Any(v => v is string || v is byte[]);
+        bool anyReal = vals.Any(v => v is double);
+        bool anyStr = vals.Any(v => v is string);
         bool fits = vals.All(v => v is not long l || (l >= int.MinValue && l <= int.MaxValue));
-        bool isMax = vals.Any(v => v is string s && s.Length > 4000) || anyBlob;
+        bool isMax = vals.Any(v => v is string s && s.Length > 4000);
         Kind str = isMax || Regex.IsMatch(decl, "text|clob") ? Kind.StrMax : Kind.Str;
         Kind num = anyStr ? str : anyReal ? Kind.Double : fits ? Kind.Int : Kind.Long;
         if (Regex.IsMatch(decl, "date|time")) return vals.All(v => ParseDate(v, out _)) ? Kind.Date : str;
@@ -320,7 +312,6 @@ class Session
 
     void WriteValue(Kind k, object v)
     {
-        if (v is byte[] blob) v = Convert.ToHexString(blob);
         switch (k)
         {
             case Kind.Int:
