@@ -20,8 +20,7 @@
   <tr><td>确认密码</td><td><asp:TextBox ID="txtrepwd" runat="server" TextMode="Password" />
     <asp:CompareValidator ID="CompareValidator1" runat="server" ControlToValidate="txtrepwd" ControlToCompare="txtpwd" Display="Dynamic" ErrorMessage="两次输入的密码不一致" />
     <asp:RequiredFieldValidator ID="RequiredFieldValidator1" runat="server" ControlToValidate="txtrepwd" Display="Dynamic" ErrorMessage="请再次输入密码" /></td></tr>
-  <tr><td>分站</td><td><asp:DropDownList ID="dphost" runat="server" AppendDataBoundItems="true"><asp:ListItem Value="">请选择分站</asp:ListItem></asp:DropDownList>
-    <asp:RequiredFieldValidator ID="RequiredFieldValidator3" runat="server" ControlToValidate="dphost" Display="Dynamic" ErrorMessage="请选择分站" /></td></tr>
+  <tr><td>分站</td><td><asp:DropDownList ID="dphost" runat="server" /></td></tr>
   <tr><td></td><td><asp:Button ID="btnAdd" runat="server" Text="添加" OnClick="btnAdd_Click" /></td></tr>
 </table>
 </form>

@@ -170,7 +170,7 @@ public class UnionTests(Site site)
         var ok = new Dictionary<string, string> { ["txtAccount"] = "un7add", ["txtpwd"] = "abc123", ["txtrepwd"] = "abc123", ["dphost"] = "1" };
         foreach (var (field, value, message) in new[] {
             ("txtAccount", "", "请填写帐号"), ("txtAccount", "un", "帐号长度须为3-12个字符"), ("txtAccount", "un7 add", "帐号只能由字母、数字或下划线组成"),
-            ("txtpwd", "abc", "密码长度须为6-16个字符"), ("txtrepwd", "abc124", "两次输入的密码不一致"), ("txtrepwd", "", "请再次输入密码"), ("dphost", "", "请选择分站") })
+            ("txtpwd", "abc", "密码长度须为6-16个字符"), ("txtrepwd", "abc124", "两次输入的密码不一致"), ("txtrepwd", "", "请再次输入密码") })
         {
             var p = b.PostBack("Manager_Add.aspx", new(ok) { [field] = value }, button: "btnAdd");
             Assert.Matches(">" + message + "</span>", p.Body);
