@@ -88,7 +88,7 @@ public class GiftTests(Site site)
         var b = site.Admin();
         var html = b.Get("Gift.aspx").Body;
         Assert.Contains("<td>gf8_list</td>", html);
-        Assert.EndsWith("Gift_Edit.aspx?goodsid=" + id, b.PostBack("Gift.aspx", target: GirlTests.Target(html, "<td>gf8_list</td>", "lbEdit")).Location);
+        Assert.EndsWith("Gift_Edit.aspx?goodsid=" + id, b.PostBack("Gift.aspx", target: Browser.Target(html, "<td>gf8_list</td>", "lbEdit")).Location);
         string path = "Gift_Edit.aspx?goodsid=" + id;
         Assert.Contains("value=\"gf8_list\"", b.Get(path).Body);
         b.PostBack(path, new() { ["txttitle"] = "gf8_list2", ["txtport"] = "66" }, button: "btnEdit");
@@ -103,7 +103,7 @@ public class GiftTests(Site site)
         finally { File.Delete(Path.Combine(Pics, "gf8_edit.jpg")); }
         Assert.Equal(HttpStatusCode.Found, b.Get("Gift_Edit.aspx?goodsid=99999").Status);
         Assert.Contains("礼物读取失败", b.Cookie("Message"));
-        b.PostBack("Gift.aspx", target: GirlTests.Target(b.Get("Gift.aspx").Body, "<td>gf8_list2</td>", "lbDel"));
+        b.PostBack("Gift.aspx", target: Browser.Target(b.Get("Gift.aspx").Body, "<td>gf8_list2</td>", "lbDel"));
         Assert.Contains("礼物删除成功", b.Cookie("Message"));
         Assert.Equal("0", site.Scalar($"select count(*) from Q_goods_info where goodsid={id}"));
     }

@@ -1,5 +1,4 @@
 using System.Net;
-using System.Text.RegularExpressions;
 using Xunit;
 
 namespace QCHAT.Tests;
@@ -8,9 +7,6 @@ namespace QCHAT.Tests;
 public class GirlTests(Site site)
 {
     /// <summary>列表中含rowText那一行的LinkButton的UniqueID</summary>
-    public static string Target(string html, string rowText, string id) =>
-        Regex.Match(html.Substring(html.IndexOf(rowText)), @"Repeater1\$ctl\d+\$" + id).Value;
-
     string Manager(string acc)
     {
         site.Exec($"insert into Q_GirlManager (account,password,hostid,isstop) values ('{acc}','x',1,0)");
@@ -40,14 +36,14 @@ public class GirlTests(Site site)
         var b = site.Admin();
         var html = b.Get("GirlManager.aspx").Body;
         Assert.Contains("<td>gm8_list</td><td>主站</td>", html);
-        b.PostBack("GirlManager.aspx", target: Target(html, "<td>gm8_list</td>", "lbStop"));
+        b.PostBack("GirlManager.aspx", target: Browser.Target(html, "<td>gm8_list</td>", "lbStop"));
         Assert.Contains("限制登陆成功", b.Cookie("Message"));
         Assert.Equal("1", site.Scalar($"select isstop from Q_GirlManager where gid={gid}"));
-        b.PostBack("GirlManager.aspx", target: Target(html, "<td>gm8_list</td>", "lbStop"));
+        b.PostBack("GirlManager.aspx", target: Browser.Target(html, "<td>gm8_list</td>", "lbStop"));
         Assert.Contains("取消限制登陆成功", b.Cookie("Message"));
         Assert.Equal("0", site.Scalar($"select isstop from Q_GirlManager where gid={gid}"));
-        Assert.EndsWith("GirlManager_Edit.aspx?Mid=" + gid, b.PostBack("GirlManager.aspx", target: Target(html, "<td>gm8_list</td>", "lbEdit")).Location);
-        Assert.EndsWith("GirlList.aspx?Mid=" + gid, b.PostBack("GirlManager.aspx", target: Target(html, "<td>gm8_list</td>", "lbGirl")).Location);
+        Assert.EndsWith("GirlManager_Edit.aspx?Mid=" + gid, b.PostBack("GirlManager.aspx", target: Browser.Target(html, "<td>gm8_list</td>", "lbEdit")).Location);
+        Assert.EndsWith("GirlList.aspx?Mid=" + gid, b.PostBack("GirlManager.aspx", target: Browser.Target(html, "<td>gm8_list</td>", "lbGirl")).Location);
     }
 
     [Fact]
@@ -57,11 +53,11 @@ public class GirlTests(Site site)
         site.Member("gm8_delhost", 6);
         site.Exec($"update Q_girl_info set isManager={gid} where girlid='gm8_delhost'");
         var b = site.Admin();
-        b.PostBack("GirlManager.aspx", target: Target(b.Get("GirlManager.aspx").Body, "<td>gm8_del</td>", "lbDel"));
+        b.PostBack("GirlManager.aspx", target: Browser.Target(b.Get("GirlManager.aspx").Body, "<td>gm8_del</td>", "lbDel"));
         Assert.Contains("已经拥有下级主播", b.Cookie("Message"));
         Assert.Equal("1", site.Scalar($"select count(*) from Q_GirlManager where gid={gid}"));
         site.Exec("update Q_girl_info set isManager=0 where girlid='gm8_delhost'");
-        b.PostBack("GirlManager.aspx", target: Target(b.Get("GirlManager.aspx").Body, "<td>gm8_del</td>", "lbDel"));
+        b.PostBack("GirlManager.aspx", target: Browser.Target(b.Get("GirlManager.aspx").Body, "<td>gm8_del</td>", "lbDel"));
         Assert.Contains("经理人删除成功", b.Cookie("Message"));
         Assert.Equal("0", site.Scalar($"select count(*) from Q_GirlManager where gid={gid}"));
     }
@@ -95,8 +91,8 @@ public class GirlTests(Site site)
         string path = "GirlList.aspx?Mid=" + gid, html = b.Get(path).Body;
         Assert.Contains("<td>gm8_girl</td><td>小八</td><td>1234</td>", html);
         Assert.DoesNotContain("gm8_other", html);
-        Assert.EndsWith("Exchange_Query.aspx?Acc=gm8_girl&begin=&end=&PageNo=1", b.PostBack(path, target: Target(html, "<td>gm8_girl</td>", "lbDuidd")).Location);
-        Assert.EndsWith("Gift_Query.aspx?group=0&Acc=gm8_girl&begin=&end=&PageNo=1", b.PostBack(path, target: Target(html, "<td>gm8_girl</td>", "lbGift")).Location);
+        Assert.EndsWith("Exchange_Query.aspx?Acc=gm8_girl&begin=&end=&PageNo=1", b.PostBack(path, target: Browser.Target(html, "<td>gm8_girl</td>", "lbDuidd")).Location);
+        Assert.EndsWith("Gift_Query.aspx?group=0&Acc=gm8_girl&begin=&end=&PageNo=1", b.PostBack(path, target: Browser.Target(html, "<td>gm8_girl</td>", "lbGift")).Location);
     }
 
     [Fact]
@@ -119,10 +115,10 @@ public class GirlTests(Site site)
         html = b.Get("Exchange_Query.aspx?Acc=&begin=2001-06-01&end=2001-06-01&PageNo=1").Body;
         Assert.Contains("<td>b1</td>", html);
         Assert.DoesNotContain("gx8_a", html);
-        b.PostBack(path, target: Target(b.Get(path).Body, "<td>a3</td>", "lbEdit"));
+        b.PostBack(path, target: Browser.Target(b.Get(path).Body, "<td>a3</td>", "lbEdit"));
         Assert.Contains("记入统计", b.Cookie("Message"));
         Assert.Contains("已兑换点数:400K币，已兑换金额:40元", b.Get(path).Body);
-        b.PostBack(path, target: Target(b.Last.Body, "<td>a1</td>", "lbEdit"));
+        b.PostBack(path, target: Browser.Target(b.Last.Body, "<td>a1</td>", "lbEdit"));
         Assert.Contains("排除统计", b.Cookie("Message"));
         Assert.Contains("已兑换点数:300K币", b.Get(path).Body);
     }
@@ -143,11 +139,11 @@ public class GirlTests(Site site)
         Assert.Contains("当前页礼物点数统计:10K币", html);
         Assert.Contains("统计:20K币", b.Get("Gift_Query.aspx?group=0&Acc=gq8_h&begin=2002-03-02&end=2002-03-03&PageNo=1").Body);
         string Row(int pts) => "<td>" + site.Scalar($"select chatid from Q_chat_log where manid='gq8_m' and presentPoint={pts}") + "</td><td>gq8_h</td>";
-        b.PostBack(path, target: Target(html, Row(40), "lbEdit"));
+        b.PostBack(path, target: Browser.Target(html, Row(40), "lbEdit"));
         Assert.Contains("记入统计", b.Cookie("Message"));
         Assert.Equal("0", site.Scalar("select isstop from Q_chat_log where manid='gq8_m' and presentPoint=40"));
         Assert.Contains("统计:50K币", b.Get(path).Body);
-        b.PostBack(path, target: Target(b.Last.Body, Row(10), "lbEdit"));
+        b.PostBack(path, target: Browser.Target(b.Last.Body, Row(10), "lbEdit"));
         Assert.Contains("排除统计", b.Cookie("Message"));
         Assert.Contains("统计:40K币", b.Get(path).Body);
     }

@@ -141,6 +141,10 @@ public class Browser
         return Post(path, form.Where(f => f.Value != null));
     }
 
+    /// <summary>html中rowText之后第一个ID以id结尾的LinkButton的UniqueID，即回发的__EVENTTARGET</summary>
+    public static string Target(string html, string rowText, string id) =>
+        Regex.Match(html, Regex.Escape(rowText) + "[\\s\\S]*?__doPostBack\\(&#39;([^&]*" + Regex.Escape(id) + ")&#39;").Groups[1].Value;
+
     public static Dictionary<string, string> Fields(string html)
     {
         var form = new Dictionary<string, string>();

@@ -10,9 +10,6 @@ public class SystemTests(Site site)
     const string Sys = "select {0} from Q_System_info";
 
     /// <summary>页面里 text 之后第一个 id 以 suffix 结尾的回发目标</summary>
-    static string Target(string html, string text, string suffix) =>
-        Regex.Match(html, Regex.Escape(text) + "[\\s\\S]*?__doPostBack\\(&#39;([^&]*" + Regex.Escape(suffix) + ")&#39;").Groups[1].Value;
-
     string Col(string col) => site.Scalar(string.Format(Sys, col));
 
     [Fact]
@@ -120,11 +117,11 @@ public class SystemTests(Site site)
         var list = b.Get("HostManager.aspx").Body;
         Assert.Matches("h9main</td><td>主站", list);
 
-        b.PostBack("HostManager.aspx", target: Target(list, "h9main", "lbDel"));
+        b.PostBack("HostManager.aspx", target: Browser.Target(list, "h9main", "lbDel"));
         Assert.Equal("对不起，分站主管理员无法删除，请从服务端高级管理中删除相应分站！正在返回…", b.Cookie("Message"));
         Assert.Equal("1", site.Scalar("select count(*) from Q_Admin_info where account='h9main'"));
 
-        b.PostBack("HostManager.aspx", target: Target(list, "h9fu", "lbDel"));
+        b.PostBack("HostManager.aspx", target: Browser.Target(list, "h9fu", "lbDel"));
         Assert.Equal("恭喜，副管理员帐号删除成功！正在返回…", b.Cookie("Message"));
         Assert.Equal("0", site.Scalar("select count(*) from Q_Admin_info where account='h9fu'"));
         Assert.EndsWith("HostManager.aspx", b.Cookie("reurl"));
@@ -153,7 +150,7 @@ public class SystemTests(Site site)
         var page2 = b.Get("HelpList.aspx?PageNo=2").Body;
         Assert.Contains("H9帮助", page2);
 
-        b.PostBack("HelpList.aspx?PageNo=2", target: Target(page2, "H9帮助", "lbDel"));
+        b.PostBack("HelpList.aspx?PageNo=2", target: Browser.Target(page2, "H9帮助", "lbDel"));
         Assert.Equal("恭喜，帮助说明删除成功！正在返回…", b.Cookie("Message"));
         Assert.Equal("0", site.Scalar("select count(*) from Q_help where htitle='H9帮助'"));
         Assert.EndsWith("HelpList.aspx?PageNo=2", b.Cookie("reurl"));
@@ -171,7 +168,7 @@ public class SystemTests(Site site)
         Assert.Matches("H9新闻</td><td>主站", list);
         Assert.Contains("共 ", list);
 
-        var r = b.PostBack("NewList.aspx", target: Target(list, "H9新闻", "lbEdit"));
+        var r = b.PostBack("NewList.aspx", target: Browser.Target(list, "H9新闻", "lbEdit"));
         Assert.EndsWith("NewEdit.aspx?nid=" + qid, r.Location);
         Assert.Contains("value=\"H9新闻\"", b.Get("NewEdit.aspx?nid=" + qid).Body);
         r = b.PostBack("NewEdit.aspx?nid=" + qid, new() { ["txttitle"] = "H9新闻改", ["CodefanEditor1"] = "<p>新<i>内容</i></p>", ["dphost"] = hid }, button: "btnAdd");
@@ -188,7 +185,7 @@ public class SystemTests(Site site)
 
         list = b.Get("NewList.aspx").Body;
         Assert.Matches("H9新闻改</td><td>H9分站", list);
-        b.PostBack("NewList.aspx", target: Target(list, "H9新闻改", "lbDel"));
+        b.PostBack("NewList.aspx", target: Browser.Target(list, "H9新闻改", "lbDel"));
         Assert.Equal("恭喜，新闻公告删除成功！正在返回…", b.Cookie("Message"));
         Assert.Equal("0", site.Scalar("select count(*) from Q_Union_News where qid=" + qid));
     }
@@ -206,7 +203,7 @@ public class SystemTests(Site site)
         Assert.Contains("<td>主站</td><td>H9未处理</td><td>视频</td><td><font color=red>尚未处理</font></td>", list);
         Assert.Contains("共 ", list);
         string eid = site.Scalar("select eid from QC_Help where etitle='H9未处理'");
-        var r = b.PostBack("Support.aspx", target: Target(list, "H9未处理", "lbShow"));
+        var r = b.PostBack("Support.aspx", target: Browser.Target(list, "H9未处理", "lbShow"));
         Assert.EndsWith("Support_Show.aspx?eid=" + eid, r.Location);
     }
 }

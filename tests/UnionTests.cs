@@ -16,9 +16,6 @@ public class UnionTests(Site site)
 
     void Manager(string account) => site.Exec($"insert into Q_Manager (account,password,hostid) values ('{account}','x',1)");
 
-    static string Row(string html, string key, string lb) =>
-        Regex.Match(html, "<td>" + key + "</td>(?:(?!<tr>)[\\s\\S])*?(Repeater1\\$ctl\\d+)\\$" + lb).Groups[1].Value + "$" + lb;
-
     static void Done(Browser b, Page p, string message)
     {
         Assert.Equal(HttpStatusCode.Found, p.Status);
@@ -142,7 +139,7 @@ public class UnionTests(Site site)
         Manager("un7mb");
         Union("un7mu", "un7mb");
         var b = site.Admin();
-        string Go(string acc, string lb) => b.PostBack("Manager.aspx", target: Row(b.Get("Manager.aspx").Body, acc, lb), get: false).Location;
+        string Go(string acc, string lb) => b.PostBack("Manager.aspx", target: Browser.Target(b.Get("Manager.aspx").Body, "<td>" + acc + "</td>", lb), get: false).Location;
 
         Go("un7ma", "lbstop");
         Assert.Contains("un7ma限制登陆成功", b.Cookie("Message"));
