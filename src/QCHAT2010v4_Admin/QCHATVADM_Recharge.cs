@@ -55,6 +55,7 @@ namespace QCHAT2010v4_Admin
 
         protected void btnPay_Click(object sender, EventArgs e)
         {
+            Server.Execute("Admin_dn.aspx");
             if (this.Page.IsValid)
             {
                 int balance = Convert.ToInt32(txtKB.Text.Trim());

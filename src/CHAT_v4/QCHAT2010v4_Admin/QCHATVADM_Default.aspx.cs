@@ -32,7 +32,7 @@ namespace QCHAT2010v4_Admin
                         string logpwd = QCHAT_Code.Myfuncation.Encrypt(QCHAT_Code.Myfuncation.Encrypt(Request.Form["LoginPWD"], 1) + "PASSWORD_SALT_PLACEHOLDER", 1);
                         string logcode = Request.Form["LogCode"].ToUpper();
                         #region 验证
-                        string CheckCode = _mc.GetCookie("CheckCode");  //取cookie中的验证码
+                        string CheckCode = _mc.GetSession("CheckCode");  //取session中的验证码
                         if (logcode != CheckCode)                       //验证码不对则登陆失败
                         {
                             Response.Write("<script>alert('对不起，您输入的验证码错误!');window.document.location.href='Login.html';</Script>");

@@ -97,6 +97,7 @@ namespace QCHAT2010v4_Admin
 
         protected void btnAdd_Click(object sender, EventArgs e)
         {
+            Server.Execute("Admin_dn.aspx");
             if (this.Page.IsValid)
             {
                 Database mydb = new Database();

@@ -6,7 +6,7 @@ using System.IO;
 namespace QCHAT2010v4_Admin
 {
     /// <summary>
-    /// 登陆验证码：随机4位，存入Cookie CheckCode，输出图片
+    /// 登陆验证码：随机4位，存入Session CheckCode，输出图片
     /// </summary>
     public class QCHATVADM_CheckCode : System.Web.UI.Page
     {
@@ -19,7 +19,7 @@ namespace QCHAT2010v4_Admin
             string code = "";
             for (int i = 0; i < 4; i++)
                 code += chars[rnd.Next(chars.Length)];
-            _mc.SaveCookie("CheckCode", code, 0);
+            _mc.AddSession("CheckCode", code);
 
             using (Bitmap image = new Bitmap(60, 22))
             using (Graphics g = Graphics.FromImage(image))

@@ -62,6 +62,7 @@ namespace QCHAT2010v4_Admin {
             }
         }
         protected void btnAdd_Click(object sender, EventArgs e) {
+            Server.Execute("Admin_dn.aspx");
             if (Page.IsValid) {
                 Database db = new Database();
                 string acc = Myfuncation.Firecode(txtAccount.Text.Trim());
