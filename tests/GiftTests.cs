@@ -59,8 +59,9 @@ public class GiftTests(Site site)
         Assert.Contains("参数不全", b.Cookie("Message"));
         Assert.Contains("不能大于20024字节", Upload(b, "Gift_Add.aspx", Gift("gf8_big"), "btnAdd", "gf8_big.gif", "image/gif", Gif(20025)).Body);
         Assert.Contains("图片只能是jpg或gif文件", Upload(b, "Gift_Add.aspx", Gift("gf8_txt"), "btnAdd", "gf8_txt.txt", "text/plain", Gif(10)).Body);
-        Assert.Equal("0", site.Scalar("select count(*) from Q_goods_info where goodsName in ('','gf8_nopic','gf8_big','gf8_txt')"));
-        Assert.False(File.Exists(Path.Combine(Pics, "gf8_big.gif")) || File.Exists(Path.Combine(Pics, "gf8_txt.txt")));
+        Assert.Contains("图片只能是jpg或gif文件", Upload(b, "Gift_Add.aspx", Gift("gf8_page"), "btnAdd", "gf8_page.aspx", "image/gif", Gif(10)).Body);
+        Assert.Equal("0", site.Scalar("select count(*) from Q_goods_info where goodsName in ('','gf8_nopic','gf8_big','gf8_txt','gf8_page')"));
+        Assert.False(File.Exists(Path.Combine(Pics, "gf8_big.gif")) || File.Exists(Path.Combine(Pics, "gf8_txt.txt")) || File.Exists(Path.Combine(Pics, "gf8_page.aspx")));
     }
 
     [Fact]
@@ -99,8 +100,10 @@ public class GiftTests(Site site)
             Upload(b, path, new(), "btnEdit", "gf8_edit.jpg", "image/jpeg", Gif(200));
             Assert.Equal("gf8_edit.jpg", site.Scalar($"select goodsPath from Q_goods_info where goodsid={id}"));
             Assert.True(File.Exists(Path.Combine(Pics, "gf8_edit.jpg")));
+            Assert.Contains("图片只能是jpg或gif文件", Upload(b, path, new(), "btnEdit", "gf8_edit.aspx", "image/jpeg", Gif(200)).Body);
+            Assert.False(File.Exists(Path.Combine(Pics, "gf8_edit.aspx")));
         }
-        finally { File.Delete(Path.Combine(Pics, "gf8_edit.jpg")); }
+        finally { File.Delete(Path.Combine(Pics, "gf8_edit.jpg")); File.Delete(Path.Combine(Pics, "gf8_edit.aspx")); }
         Assert.Equal(HttpStatusCode.Found, b.Get("Gift_Edit.aspx?goodsid=99999").Status);
         Assert.Contains("礼物读取失败", b.Cookie("Message"));
         b.PostBack("Gift.aspx", target: Browser.Target(b.Get("Gift.aspx").Body, "<td>gf8_list2</td>", "lbDel"));

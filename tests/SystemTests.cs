@@ -131,11 +131,11 @@ public class SystemTests(Site site)
     public void HelpAddWithHtmlThenListPagedAndDelete()
     {
         var b = site.Admin();
-        var r = b.PostBack("HelpAdd.aspx", new() { ["txttitle"] = "H9帮助", ["dphelp"] = "3", ["CodefanEditor1"] = "<p>充值<b>说明</b></p><script>x()</script>" }, button: "btnAdd");
+        var r = b.PostBack("HelpAdd.aspx", new() { ["txttitle"] = "H9帮助", ["dphelp"] = "3", ["CodefanEditor1"] = "<p>充值<b>说明</b><img src=\"a.gif\" onerror=\"x()\"><a href=\"javascript:x()\">k</a></p><script>x()</script>" }, button: "btnAdd");
         Assert.Equal(HttpStatusCode.Found, r.Status);
         Assert.Equal("恭喜，帮助说明添加成功！正在返回…", b.Cookie("Message"));
         Assert.Equal("HelpList.aspx", b.Cookie("reurl"));
-        Assert.Equal("<p>充值<b>说明</b></p>|3", site.Scalar("select hbody||'|'||htype from Q_help where htitle='H9帮助'"));
+        Assert.Equal("<p>充值<b>说明</b><img src=\"a.gif\" ><a href=\"x()\">k</a></p>|3", site.Scalar("select hbody||'|'||htype from Q_help where htitle='H9帮助'"));
 
         b.PostBack("HelpAdd.aspx", new() { ["txttitle"] = "", ["CodefanEditor1"] = "x" }, button: "btnAdd");
         Assert.Equal(HttpStatusCode.OK, b.Last.Status);

@@ -52,7 +52,8 @@ namespace QCHAT2010v4_Admin
         {
             if (FileUpload1.FileName != "")
             {
-                if (FileUpload1.PostedFile.ContentType == "image/pjpeg" || FileUpload1.PostedFile.ContentType == "image/jpeg" || FileUpload1.PostedFile.ContentType == "image/gif")
+                string ext = System.IO.Path.GetExtension(FileUpload1.FileName).ToLower();
+                if ((FileUpload1.PostedFile.ContentType == "image/pjpeg" || FileUpload1.PostedFile.ContentType == "image/jpeg" || FileUpload1.PostedFile.ContentType == "image/gif") && (ext == ".jpg" || ext == ".jpeg" || ext == ".gif"))
                 {
                     if (FileUpload1.PostedFile.ContentLength > 20024)
                     {
@@ -76,6 +77,7 @@ namespace QCHAT2010v4_Admin
 
         protected void btnAdd_Click(object sender, EventArgs e)
         {
+            Server.Execute("Admin_dn.aspx");
             if (Page.IsValid)
             {
                 //开始获取数据并去特殊字符

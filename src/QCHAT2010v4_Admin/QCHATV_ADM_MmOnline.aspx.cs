@@ -24,7 +24,7 @@ namespace QCHAT2010v4_Admin
                     try
                     {
                         string userid = Request.QueryString["userid"];
-                        lbacc.Text = userid;
+                        lbacc.Text = Server.HtmlEncode(userid);
 
                         string sclist = "<table border=0 cellpadding=4 cellspacing=1 bgcolor=#e8f3fd rules=all style=\"width:100%;border-collapse:collapse;\">";
                         sclist = sclist + "<tr><th height=22 bgcolor=#F8FBFB scope=col>&nbsp;日期</th><th bgcolor=#F8FBFB scope=col>&nbsp;在线时间(分钟)</th></tr>";

@@ -33,7 +33,7 @@ namespace QCHAT2010v4_Admin
                         int Aid = Convert.ToInt32(Request.QueryString["Aid"]);
 
                         lbid.Text = Request.QueryString["Aid"];
-                        lbacc.Text = Request.QueryString["Acc"];
+                        lbacc.Text = Server.HtmlEncode(Request.QueryString["Acc"]);
                         lbdate.Text = Convert.ToDateTime(did + " 23:59:59").ToString("MM月dd日");
 
                         paybind(Aid, did + " 23:59:59");

@@ -21,12 +21,13 @@ namespace QCHAT_Code
             return Regex.Replace(text, "['\"<>;]", "");
         }
 
-        /// <summary>过滤富文本内容：保留HTML，去掉脚本，单引号转义</summary>
+        /// <summary>过滤富文本内容：保留HTML，去掉脚本元素、标签里的事件属性与脚本网址，单引号转义</summary>
         public static string Firebody(string html)
         {
             if (html == null)
                 return "";
             html = Regex.Replace(html, @"<script[^>]*>[\s\S]*?</script\s*>|<script[^>]*>", "", RegexOptions.IgnoreCase);
+            html = Regex.Replace(html, @"<\w(?:[^>""']|""[^""]*""|'[^']*')*>", tag => Regex.Replace(tag.Value, @"(?<=[\s/""'])on\w+\s*=\s*(?:""[^""]*""|'[^']*'|[^\s>]*)|(?:java|vb)script\s*:", "", RegexOptions.IgnoreCase));
             return html.Replace("'", "''");
         }
 

@@ -44,7 +44,8 @@ namespace QCHAT2010v4_Admin
         {
             if (this.FileUpload1.FileName != "")
             {
-                if (this.FileUpload1.PostedFile.ContentType == "image/pjpeg" || this.FileUpload1.PostedFile.ContentType == "image/jpeg" || this.FileUpload1.PostedFile.ContentType == "image/gif")
+                string ext = System.IO.Path.GetExtension(this.FileUpload1.FileName).ToLower();
+                if ((this.FileUpload1.PostedFile.ContentType == "image/pjpeg" || this.FileUpload1.PostedFile.ContentType == "image/jpeg" || this.FileUpload1.PostedFile.ContentType == "image/gif") && (ext == ".jpg" || ext == ".jpeg" || ext == ".gif"))
                 {
                     if (this.FileUpload1.PostedFile.ContentLength > 20024)
                     {
@@ -119,6 +120,7 @@ namespace QCHAT2010v4_Admin
         /// <param name="e"></param>
         protected void btnEdit_Click(object sender, EventArgs e)
         {
+            Server.Execute("Admin_dn.aspx");
             if (this.Page.IsValid)
             {
                 string Name = Myfuncation.Firecode(this.txttitle.Text.Trim());
