@@ -168,6 +168,7 @@ public class MemberTests(Site site)
         Assert.Contains(DateTime.Now.ToString("MM-dd") + "</td><td valign=middle align=left><div style=\"width: 120px;", page);
         Assert.Contains(DateTime.Now.AddDays(-2).ToString("MM-dd") + "</td><td valign=middle align=left><div style=\"width: 90px;", page);
         Assert.Equal(5, System.Text.RegularExpressions.Regex.Matches(page, "width: 0px;").Count);
+        Assert.Contains(">1&lt;2</span>", site.Admin().Get("MmOnline.aspx?userid=1%3C2").Body);
     }
 
     [Fact]
@@ -180,6 +181,11 @@ public class MemberTests(Site site)
         Assert.Contains("<td>mbk_host</td><td>900008</td><td>5000</td><td>450004</td>", list);
         Assert.DoesNotContain("mbk_poor", list);
         string row = System.Text.RegularExpressions.Regex.Match(list, "<td>mbk_host</td>[\\s\\S]*?(Repeater1\\$ctl\\d+\\$lbdd)").Groups[1].Value;
+        site.Exec("create trigger mbk_fail before insert on Q_girl_AtoRMB begin select raise(fail,'mbk'); end");
+        b.PostBack("System_girlKB.aspx", target: row);
+        site.Exec("drop trigger mbk_fail");
+        Assert.Contains("兑点申请失败", b.Cookie("Message"));
+        Assert.Equal("900008", site.Scalar("select remainPoint from Q_member_balance where manid='mbk_host'"));
         b.PostBack("System_girlKB.aspx", target: row);
         Assert.Contains("兑点申请成功", b.Cookie("Message"));
         Assert.Equal("8", site.Scalar("select remainPoint from Q_member_balance where manid='mbk_host'"));

@@ -78,6 +78,8 @@ public class OrderTests(Site site)
         Assert.Equal(1, Rows(body));
         Assert.Contains("ORD6-C1", body);
         Assert.Contains("当前页总计充值金额:50元", body);
+        page = b.PostBack("Search.aspx", new() { ["txtAcc"] = "ord6c", ["txtrmb"] = "" }, button: "btnyes");
+        Assert.Equal(3, Rows(b.Get(page.Location).Body));
     }
 
     [Fact]
@@ -131,7 +133,7 @@ public class OrderTests(Site site)
         site.Member("ord6h", points: 100);
         Order("ORD6-H1", "ord6h", 50, "2010-09-01 12:00:00", status: 1);
         int cpoint = int.Parse(site.Scalar("select cpoint from Q_Order_class where cid=1"));
-        string Url(string op, string key) => $"api/CallBack.aspx?orderid=ORD6-H1&opstate={op}&ovalue=50&sign=" + Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes($"orderid=ORD6-H1&opstate={op}&ovalue=50{key}"))).ToLower();
+        string Url(string op, string key, string id = "ORD6-H1") => $"api/CallBack.aspx?orderid={id}&opstate={op}&ovalue=50&sign=" + Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes($"orderid={id}&opstate={op}&ovalue=50{key}"))).ToLower();
         string State() => site.Scalar("select payStatus||'|'||dealamount from Q_Order where orderid='ORD6-H1'") + "|" + site.Scalar("select remainPoint from Q_member_balance where manid='ord6h'");
         string log = Path.Combine(site.DataDir, "site/App_Data/log.txt");
         int Logged() => File.Exists(log) ? Regex.Matches(File.ReadAllText(log), "第一支付下行接口").Count : 0;
@@ -146,6 +148,11 @@ public class OrderTests(Site site)
         Assert.Equal("0|50|" + (100 + 50 * cpoint), State());
         Assert.Equal("", b.Get("api/CallBack.aspx?orderid=ORD6-H1&opstate=0").Body);
         Assert.Equal(logged + 1, Logged());
+
+        Order("ORD6-H2", "ord6h", 50, "2010-09-02 12:00:00", status: 1);
+        using var http = new HttpClient { BaseAddress = new Uri(site.Url) };
+        Task.WaitAll(Enumerable.Range(0, 8).Select(i => http.GetStringAsync(Url("0", "k6key", "ORD6-H2"))).ToArray());
+        Assert.Equal((100 + 100 * cpoint).ToString(), site.Scalar("select remainPoint from Q_member_balance where manid='ord6h'"));
     }
 
     [Fact]

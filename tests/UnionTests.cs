@@ -112,6 +112,13 @@ public class UnionTests(Site site)
         Assert.Contains("<td>un7sm1</td><td>50</td>", body);
         Assert.DoesNotContain("<td>99</td>", body);
         Assert.Contains("当前页总计充值金额:80元", body);
+        Assert.Contains(">1&lt;2</span>", b.Get($"Union_pay.aspx?did={today}&Aid={uid}&Acc=1%3C2").Body);
+
+        string old = Union("un7sl", "un7sm", regtime: "datetime('now','localtime','-200 days')");
+        var days = Regex.Matches(b.Get($"Union_Statistics.aspx?theID={old}&begin={DateTime.Now.AddDays(-150):yyyy-MM-dd}&end={DateTime.Now.AddDays(-60):yyyy-MM-dd}").Body, "\\d{4}年\\d\\d月\\d\\d日");
+        Assert.Equal(51, days.Count);
+        Assert.Equal(DateTime.Now.AddDays(-60).ToString("yyyy年MM月dd日"), days[0].Value);
+        Assert.Equal(DateTime.Now.AddDays(-110).ToString("yyyy年MM月dd日"), days[50].Value);
     }
 
     [Fact]

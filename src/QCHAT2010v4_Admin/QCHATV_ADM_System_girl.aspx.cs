@@ -57,14 +57,14 @@ namespace QCHAT2010v4_Admin
                 Database ADO = new Database();
                 DataSet ds = ADO.GetDataSet(sqlqd);
 
-                if (ADO.ExecuteSQL("update Q_member_balance set remainPoint=remainPoint-" + ds.Tables[0].Rows[0]["copoint"].ToString() + " where manid='" + ds.Tables[0].Rows[0]["manid"].ToString() + "'") > 0)
-                {
-                    ADO.ExecuteSQL("insert into Q_girl_AtoRMB (manid,point,RMB,ezt,isstop)values('" + ds.Tables[0].Rows[0]["manid"].ToString() + "'," + ds.Tables[0].Rows[0]["copoint"].ToString() + "," + ds.Tables[0].Rows[0]["rmb"].ToString() + ",0,0)");
-                }
+                //扣点与兑点记录在同一事务里，一条失败则都不生效
+                bool ok = ADO.ExecuteSQL(new string[] {
+                    "update Q_member_balance set remainPoint=remainPoint-" + ds.Tables[0].Rows[0]["copoint"].ToString() + " where manid='" + ds.Tables[0].Rows[0]["manid"].ToString() + "'",
+                    "insert into Q_girl_AtoRMB (manid,point,RMB,ezt,isstop)values('" + ds.Tables[0].Rows[0]["manid"].ToString() + "'," + ds.Tables[0].Rows[0]["copoint"].ToString() + "," + ds.Tables[0].Rows[0]["rmb"].ToString() + ",0,0)" });
                 ds.Clear();
                 ds.Dispose();
 
-                _mc.SaveCookie("Message", "恭喜，主播系统提交兑点申请成功！正在返回…", 1);
+                _mc.SaveCookie("Message", ok ? "恭喜，主播系统提交兑点申请成功！正在返回…" : "主播系统提交兑点申请失败！正在返回…", 1);
                 _mc.SaveCookie("reurl", Request.Url.ToString(), 1);
                 Response.Redirect("reurl.aspx");
             }

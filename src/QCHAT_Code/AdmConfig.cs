@@ -52,9 +52,10 @@ namespace QCHAT_Code
                 return;
             string manid = ds.Tables[0].Rows[0]["manid"].ToString().Replace("'", "''");
             int point = (int)(amount * Convert.ToDouble(ds.Tables[0].Rows[0]["cpoint"]));
+            //同一订单的回调同时到达时，事务里只有订单仍未支付才加点，先加点再置为已支付
             string[] sqls = {
-                "update Q_Order set payStatus=0,dealamount=" + amount + ",payip='" + Myfuncation.Firecode(ip) + "' where orderid='" + orderid + "' and payStatus<>0",
-                "update Q_member_balance set remainPoint=remainPoint+" + point + " where manid='" + manid + "'" };
+                "update Q_member_balance set remainPoint=remainPoint+" + point + " where manid='" + manid + "' and exists(select * from Q_Order where orderid='" + orderid + "' and payStatus<>0)",
+                "update Q_Order set payStatus=0,dealamount=" + amount + ",payip='" + Myfuncation.Firecode(ip) + "' where orderid='" + orderid + "' and payStatus<>0" };
             db.ExecuteSQL(sqls);
         }
         #endregion

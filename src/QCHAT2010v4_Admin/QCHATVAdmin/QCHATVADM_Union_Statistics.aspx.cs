@@ -72,7 +72,7 @@ namespace QCHAT2010v4_Admin {
             int ix = (int)Myfuncation.DateDiff(Myfuncation.DateInterval.Day, setbegindate, setenddate) + 1;
             if (ix > 50) {
                 ix = 51;
-                setbegindate = DateTime.Now.AddDays(-50);
+                setbegindate = setenddate.AddDays(-50);
             }
             int numb = 0;
             for (int i = ix; i > 0; i--) {

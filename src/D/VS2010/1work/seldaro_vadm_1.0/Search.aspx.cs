@@ -51,7 +51,7 @@ namespace QCHAT2010v4_Admin
                 int channel = Convert.ToInt16(dpfl.SelectedValue);
                 string girl = Myfuncation.Firecode(txtgirl.Text.Trim());
                 string RmbWhere = Myfuncation.Firecode(dpwhere.SelectedValue);
-                int Rmb = Convert.ToInt32(txtrmb.Text.Trim());
+                int Rmb = Convert.ToInt32(txtrmb.Text.Trim() == "" ? "0" : txtrmb.Text.Trim());
                 Response.Redirect("OrderSo.aspx?so=2&Acc=" + Acc + "&begin=" + begin + "&end=" + end + "&Channel=" + channel + "&girl=" + girl + "&RmbWhere=" + RmbWhere + "&Rmb=" + Rmb + "&PageNo=1",false);
             }
         }
