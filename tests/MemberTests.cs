@@ -163,12 +163,13 @@ public class MemberTests(Site site)
         site.Member("mbo_host", 6);
         site.Exec("insert into Q_girl_time (girlid,onlinetime,operationDate) values ('mbo_host',3000,datetime('now','localtime')),('mbo_host',4200,datetime('now','localtime')),"
             + "('mbo_host',5400,datetime('now','localtime','-2 days')),('mbo_host',9999,datetime('now','localtime','-9 days'))");
-        var page = site.Admin().Get("MmOnline.aspx?userid=mbo_host").Body;
+        var b = site.Admin();
+        var page = b.Get("MmOnline.aspx?userid=mbo_host").Body;
         Assert.Contains(">mbo_host</span>", page);
         Assert.Contains(DateTime.Now.ToString("MM-dd") + "</td><td valign=middle align=left><div style=\"width: 120px;", page);
         Assert.Contains(DateTime.Now.AddDays(-2).ToString("MM-dd") + "</td><td valign=middle align=left><div style=\"width: 90px;", page);
         Assert.Equal(5, System.Text.RegularExpressions.Regex.Matches(page, "width: 0px;").Count);
-        Assert.Contains(">1&lt;2</span>", site.Admin().Get("MmOnline.aspx?userid=1%3C2").Body);
+        Assert.Contains(">1&lt;2</span>", b.Get("MmOnline.aspx?userid=1%3C2").Body);
     }
 
     [Fact]
