@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="QCHATV_ADM_OrderSo.aspx.cs" Inherits="QCHAT2010v4_Admin.QCHATVADM_OrderSo" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="QCHATVADM_OrderSo.aspx.cs" Inherits="QCHAT2010v4_Admin.QCHATVADM_OrderSo" %>
 <%@ Register TagPrefix="cc1" Namespace="MyPaperControls" Assembly="QCHAT2010v4_Admin" %>
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">

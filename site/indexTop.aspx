@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="QCHATV_ADM_indexTop_.aspx.cs" Inherits="QCHAT2010v4_Admin.QCHATVADM_indexTop" %>
+<%@ Page Language="C#" AutoEventWireup="true" CodeBehind="QCHATVADM_indexTop.aspx.cs" Inherits="QCHAT2010v4_Admin.QCHATVADM_indexTop" %>
 <!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
 <html xmlns="http://www.w3.org/1999/xhtml">
 <head>
