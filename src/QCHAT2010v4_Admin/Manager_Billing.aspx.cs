@@ -41,13 +41,13 @@ namespace QCHAT2010v4_Admin
             }
         }
 
-        protected void paybind(string Manger)
+        protected void paybind(string Manager)
         {
             Database mydb = new Database();
-            string sqlAdmin = "select A.bid,A.account,A.bpmoney,A.bdmoney,A.btimeadd,A.btimeover,A.bzt,A.babout from Q_Union_Billing A,Q_Union B where A.account=B.account and B.isManager='" + Manger + "' order by A.bid Desc";
-            string sqlCount = "select count(*) from Q_Union_Billing A,Q_Union B where A.account=B.account and B.isManager='" + Manger + "'";
+            string sqlAdmin = "select A.bid,A.account,A.bpmoney,A.bdmoney,A.btimeadd,A.btimeover,A.bzt,A.babout from Q_Union_Billing A,Q_Union B where A.account=B.account and B.isManager='" + Manager + "' order by A.bid Desc";
+            string sqlCount = "select count(*) from Q_Union_Billing A,Q_Union B where A.account=B.account and B.isManager='" + Manager + "'";
             MyPaper1.RecordCount = mydb.GetCount(sqlCount);
-            MyPaper1.PageUrl = "?Mid=" + Server.UrlEncode(Manger) + "&";
+            MyPaper1.PageUrl = "?Mid=" + Server.UrlEncode(Manager) + "&";
             DataSet myds = new DataSet();
             SqlDataAdapter myda = mydb.GetDataAdapter(sqlAdmin);
             myda.Fill(myds, MyPaper1.DataSet_StartIndex, MyPaper1.PageSize, "PayUList");

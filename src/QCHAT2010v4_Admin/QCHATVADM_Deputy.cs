@@ -125,47 +125,47 @@ namespace QCHAT2010v4_Admin
 
             MyPaper1.RecordCount = dtcn.GetCount(cntcmdstr);
 
-            DataSet rftds = new DataSet();
-            SqlDataAdapter rftsda = dtcn.GetDataAdapter(cmdstr);
+            DataSet unionds = new DataSet();
+            SqlDataAdapter unionsda = dtcn.GetDataAdapter(cmdstr);
 
-            rftsda.Fill(rftds, MyPaper1.DataSet_StartIndex, MyPaper1.PageSize, "DeputyList");
+            unionsda.Fill(unionds, MyPaper1.DataSet_StartIndex, MyPaper1.PageSize, "DeputyList");
 
-            for (int i = 0; i < rftds.Tables[0].Rows.Count; i++)
+            for (int i = 0; i < unionds.Tables[0].Rows.Count; i++)
             {
                 DataRow dr = dt.NewRow();
-                string sqlpwshstring = "select count(*) from Q_member_info where uid=" + rftds.Tables[0].Rows[i]["uid"];
+                string sqlReg = "select count(*) from Q_member_info where uid=" + unionds.Tables[0].Rows[i]["uid"];
 
-                string sqlpw69mstring = "select isnull(sum(bpmoney+bdmoney),0) from Q_Union_Billing where bzt=1 and uid=" + rftds.Tables[0].Rows[i]["uid"];
+                string sqlPaid = "select isnull(sum(bpmoney+bdmoney),0) from Q_Union_Billing where bzt=1 and uid=" + unionds.Tables[0].Rows[i]["uid"];
 
-                string sqlpw69nstring = "select isnull(sum(bpmoney+bdmoney),0) from Q_Union_Billing where bzt=0 and uid=" + rftds.Tables[0].Rows[i]["uid"];
-                string sqlpwshstring2 = "select count(*) from Q_Union where isuid=" + rftds.Tables[0].Rows[i]["uid"] + " and uid<>" + rftds.Tables[0].Rows[i]["uid"];
+                string sqlUnpaid = "select isnull(sum(bpmoney+bdmoney),0) from Q_Union_Billing where bzt=0 and uid=" + unionds.Tables[0].Rows[i]["uid"];
+                string sqlXiaXian = "select count(*) from Q_Union where isuid=" + unionds.Tables[0].Rows[i]["uid"] + " and uid<>" + unionds.Tables[0].Rows[i]["uid"];
 
-                dr["fz"] = rftds.Tables[0].Rows[i]["fz"].ToString();
-                dr["countreg"] = dtcn.GetExecuteScalar(sqlpwshstring);
-                dr["count1pay"] = Convert.ToDouble(rftds.Tables[0].Rows[i]["Balance"]);
-                dr["count2pay"] = Convert.ToDouble(rftds.Tables[0].Rows[i]["Brokerage"]);
-                dr["count3pay"] = Convert.ToDouble(dtcn.GetExecuteScalar(sqlpw69mstring));
-                dr["count4pay"] = Convert.ToDouble(dtcn.GetExecuteScalar(sqlpw69nstring));
-                dr["unioncps"] = rftds.Tables[0].Rows[i]["cps"].ToString();
+                dr["fz"] = unionds.Tables[0].Rows[i]["fz"].ToString();
+                dr["countreg"] = dtcn.GetExecuteScalar(sqlReg);
+                dr["count1pay"] = Convert.ToDouble(unionds.Tables[0].Rows[i]["Balance"]);
+                dr["count2pay"] = Convert.ToDouble(unionds.Tables[0].Rows[i]["Brokerage"]);
+                dr["count3pay"] = Convert.ToDouble(dtcn.GetExecuteScalar(sqlPaid));
+                dr["count4pay"] = Convert.ToDouble(dtcn.GetExecuteScalar(sqlUnpaid));
+                dr["unioncps"] = unionds.Tables[0].Rows[i]["cps"].ToString();
 
-                dr["unionxx"] = dtcn.GetCount(sqlpwshstring2);
+                dr["unionxx"] = dtcn.GetCount(sqlXiaXian);
                 try
                 {
-                    dr["unionlogin"] = Convert.ToDateTime(rftds.Tables[0].Rows[i]["lasttime"].ToString()).ToString("MM-dd");
+                    dr["unionlogin"] = Convert.ToDateTime(unionds.Tables[0].Rows[i]["lasttime"].ToString()).ToString("MM-dd");
                 }
                 catch
                 {
                     dr["unionlogin"] = "";
                 }
-                dr["unionisstop"] = rftds.Tables[0].Rows[i]["isstop"].ToString();
-                dr["unionid"] = rftds.Tables[0].Rows[i]["account"].ToString();
-                dr["uid"] = rftds.Tables[0].Rows[i]["uid"].ToString();
+                dr["unionisstop"] = unionds.Tables[0].Rows[i]["isstop"].ToString();
+                dr["unionid"] = unionds.Tables[0].Rows[i]["account"].ToString();
+                dr["uid"] = unionds.Tables[0].Rows[i]["uid"].ToString();
 
-                dr["unionManager"] = rftds.Tables[0].Rows[i]["isManager"].ToString();
+                dr["unionManager"] = unionds.Tables[0].Rows[i]["isManager"].ToString();
                 dt.Rows.Add(dr);
             }
-            rftds.Clear();
-            rftds.Dispose();
+            unionds.Clear();
+            unionds.Dispose();
 
             int sumreg = 0;
             double sum3pay = 0;

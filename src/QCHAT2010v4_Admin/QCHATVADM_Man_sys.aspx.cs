@@ -332,10 +332,10 @@ namespace QCHAT2010v4_Admin
             {
                 if (Page.IsValid)
                 {
-                    short bftp = Convert.ToInt16(txtftp.Text.Trim());
+                    short sftp = Convert.ToInt16(txtftp.Text.Trim());
                     short squality = Convert.ToInt16(txtquality.Text.Trim());
                     short sbandwidth = Convert.ToInt16(txtbandwidth.Text.Trim());
-                    string strSQL = "update Q_System_info set ftp=" + bftp.ToString() + ",quality=" + squality.ToString() + ",bandwidth=" + sbandwidth.ToString();
+                    string strSQL = "update Q_System_info set ftp=" + sftp.ToString() + ",quality=" + squality.ToString() + ",bandwidth=" + sbandwidth.ToString();
                     if (dataWrite(strSQL))
                     {
                         _mc.SaveCookie("Message", "恭喜，视频配置修改成功！正在返回…", 1);

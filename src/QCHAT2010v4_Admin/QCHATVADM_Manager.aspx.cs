@@ -31,17 +31,17 @@ namespace QCHAT2010v4_Admin {
             string theManaAccount = Convert.ToString(e.CommandName);
             string sqlAccount = (theManaAccount ?? "").Replace("'", "''");
             Database db = new Database();
-            string reme1 = "select isstop from Q_Manager where account='" + sqlAccount + "'";
-            string reme2 = "";
+            string strSelect = "select isstop from Q_Manager where account='" + sqlAccount + "'";
+            string strUpdate = "";
             string strm = "限制登陆";
-            if (db.GetExecuteScalar(reme1) == "0") {
-                reme2 = "update Q_Manager set isstop=1 where account='" + sqlAccount + "'";
+            if (db.GetExecuteScalar(strSelect) == "0") {
+                strUpdate = "update Q_Manager set isstop=1 where account='" + sqlAccount + "'";
                 strm = "限制登陆";
             } else {
-                reme2 = "update Q_Manager set isstop=0 where account='" + sqlAccount + "'";
+                strUpdate = "update Q_Manager set isstop=0 where account='" + sqlAccount + "'";
                 strm = "取消限制登陆";
             }
-            if (db.ExecuteSQL(reme2) > 0) {
+            if (db.ExecuteSQL(strUpdate) > 0) {
                 _mc.SaveCookie("Message", "恭喜，" + theManaAccount + strm + "成功！正在返回…", 1);
                 _mc.SaveCookie("reurl", "Manager.aspx", 1);
                 Response.Redirect("reurl.aspx");

@@ -74,12 +74,12 @@ namespace QCHAT2010v4_Admin
                             txtbank.Text = gds.Tables[0].Rows[0]["girlbank"].ToString();
                             if (gds.Tables[0].Rows[0]["isManager"].ToString() != "0")
                                 txtmanager.Text = DB.GetExecuteScalar("select account from Q_GirlManager where gid=" + gds.Tables[0].Rows[0]["isManager"].ToString());
-                            string codott = gds.Tables[0].Rows[0]["codot"].ToString();
-                            string[] codors;
-                            codors = codott.Split(new char[] { '&' });
-                            txtco1.Text = codors[0];
-                            txtco2.Text = codors[1];
-                            txtco3.Text = codors[2];
+                            string codot = gds.Tables[0].Rows[0]["codot"].ToString();
+                            string[] codots;
+                            codots = codot.Split(new char[] { '&' });
+                            txtco1.Text = codots[0];
+                            txtco2.Text = codots[1];
+                            txtco3.Text = codots[2];
                             txtduidot.Text = gds.Tables[0].Rows[0]["duidot"].ToString();
                             dpshowflv.SelectedValue = gds.Tables[0].Rows[0]["showFlv"].ToString();
                             gds.Clear();
@@ -153,15 +153,15 @@ namespace QCHAT2010v4_Admin
                     {
                         isedit = true;
                         string theNotice = QCHAT_Code.Myfuncation.Firecode(txtnotic.Text.Trim());
-                        string theTheBank = QCHAT_Code.Myfuncation.Firecode(txtbank.Text.Trim());
-                        string theTheDuidot = QCHAT_Code.Myfuncation.Firecode(txtduidot.Text.Trim());
-                        string theTheManagerAcc = QCHAT_Code.Myfuncation.Firecode(txtmanager.Text.Trim());
-                        int theTheManagerid = 0;
-                        if (theTheManagerAcc != "")
+                        string theBank = QCHAT_Code.Myfuncation.Firecode(txtbank.Text.Trim());
+                        string theDuidot = QCHAT_Code.Myfuncation.Firecode(txtduidot.Text.Trim());
+                        string theManagerAcc = QCHAT_Code.Myfuncation.Firecode(txtmanager.Text.Trim());
+                        int theManagerid = 0;
+                        if (theManagerAcc != "")
                         {
                             try
                             {
-                                theTheManagerid = Convert.ToInt32(DB.GetExecuteScalar("select gid from Q_GirlManager where account='" + theTheManagerAcc + "'"));
+                                theManagerid = Convert.ToInt32(DB.GetExecuteScalar("select gid from Q_GirlManager where account='" + theManagerAcc + "'"));
                             }
                             catch
                             {
@@ -189,11 +189,11 @@ namespace QCHAT2010v4_Admin
                         {
                             txtco3d = txtco3.Text.Trim();
                         }
-                        if (theTheDuidot != "")
+                        if (theDuidot != "")
                         {
-                            txtduidotd = theTheDuidot;
+                            txtduidotd = theDuidot;
                         }
-                        sql1 = "update Q_girl_info set welcome='" + theNotice + "',girlbank='" + theTheBank + "',codot='" + txtco1d + "&" + txtco2d + "&" + txtco3d + "',duidot=" + txtduidotd + ",isManager=" + theTheManagerid + ",showFlv=" + Convert.ToInt16(dpshowflv.SelectedValue) + " where girlid='" + lbAccount.Text.Trim() + "'";
+                        sql1 = "update Q_girl_info set welcome='" + theNotice + "',girlbank='" + theBank + "',codot='" + txtco1d + "&" + txtco2d + "&" + txtco3d + "',duidot=" + txtduidotd + ",isManager=" + theManagerid + ",showFlv=" + Convert.ToInt16(dpshowflv.SelectedValue) + " where girlid='" + lbAccount.Text.Trim() + "'";
                     }
                     if (DB.ExecuteSQL(sql) > 0)
                     {

@@ -70,15 +70,15 @@ namespace QCHAT2010v4_Admin
                     }
                     else
                     {
-                        string[] srtacc;
+                        string[] stracc;
                         string accstr = "";
                         string firsttxt=QCHAT_Code.Myfuncation.Firecode(txtaccount.Text.Trim());
-                        srtacc = firsttxt.Split(new char[] { ',' });
-                        for (int i = 0; i < srtacc.Length; i++)
+                        stracc = firsttxt.Split(new char[] { ',' });
+                        for (int i = 0; i < stracc.Length; i++)
                         {
-                            if (QCHAT_Code.Myfuncation.IsValidPWD(srtacc[i]) && srtacc[i] != "" && IsAcc(srtacc[i]))
+                            if (QCHAT_Code.Myfuncation.IsValidPWD(stracc[i]) && stracc[i] != "" && IsAcc(stracc[i]))
                             {
-                                accstr = accstr + srtacc[i] + "$";
+                                accstr = accstr + stracc[i] + "$";
                             }
                         }
                         accstr = accstr + "#";
