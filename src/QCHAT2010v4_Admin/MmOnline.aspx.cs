@@ -66,8 +66,7 @@ namespace QCHAT2010v4_Admin
                 Database ADO = new Database();
                 string sql = "select isnull(sum(onlinetime),0) from Q_girl_time where datediff(Day,operationDate,getdate())=" + i.ToString() + " and girlid='" + userid.Replace("'", "''") + "'";
                 double h = Convert.ToDouble(ADO.GetExecuteScalar(sql)) / 60;
-                string ns = Convert.ToInt32(h).ToString();
-                return ns;
+                return Convert.ToInt32(h).ToString();
             }
             catch
             {

@@ -27,9 +27,9 @@ namespace QCHAT2010v4_Admin
             {
                 g.Clear(Color.White);
                 for (int i = 0; i < 6; i++)
-                    g.DrawLine(Pens.Silver, rnd.Next(60), rnd.Next(22), rnd.Next(60), rnd.Next(22));
+                    g.DrawLine(Pens.Silver, rnd.Next(image.Width), rnd.Next(image.Height), rnd.Next(image.Width), rnd.Next(image.Height));
                 g.DrawString(code, font, Brushes.DarkBlue, 3, 2);
-                g.DrawRectangle(Pens.Gray, 0, 0, 59, 21);
+                g.DrawRectangle(Pens.Gray, 0, 0, image.Width - 1, image.Height - 1);
                 MemoryStream ms = new MemoryStream();
                 image.Save(ms, ImageFormat.Png);
                 Response.ClearContent();

@@ -21,8 +21,7 @@ namespace QCHAT2010v4_Admin {
                     DataSet ds = db.GetDataSet(sql);
                     if (ds.Tables[0].Rows.Count > 0) {
                         GetServerSet set = new GetServerSet();
-                        double bili = set.cpsbd * 100;
-                        string biled = bili.ToString();
+                        string biled = (set.cpsbd * 100).ToString();
                         string strHtml = "<table width=\"100%\" border=\"0\" cellpadding=\"1\" cellspacing=\"1\" align=\"center\" class=\"tbtitle\" style=\"background:#e8f3fd\">";
                         strHtml += "<tr align=\"center\" bgcolor=\"#F8FBFB\" height=\"22\">";
                         strHtml += "<td>编号</td><td>站长帐号</td><td>可结算联盟佣金</td><td>已结算联盟佣金</td></tr>";

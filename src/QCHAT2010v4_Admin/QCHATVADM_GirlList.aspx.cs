@@ -17,7 +17,6 @@ namespace QCHAT2010v4_Admin
 
                 try
                 {
-                    Database DB = new Database();
                     int Mid = Convert.ToInt32(Request.QueryString["Mid"]);
                     BindbyMG(Mid);
 
@@ -35,9 +34,8 @@ namespace QCHAT2010v4_Admin
         {
             Database DB = new Database();
             string strSQL = "select A.manid as userid,A.nickname as thename,B.remainPoint as Point,A.Regdate,A.lastlogindate as lastdt,A.loginip as theip,A.isstop,C.gid from Q_member_info A, Q_member_balance B,Q_girl_info C where A.manid=C.girlid and C.isManager=" + manager + " and A.manid=B.manid order by A.Regdate Desc";
-            int inSql = DB.GetCount("select count(*) from Q_member_info A, Q_member_balance B,Q_girl_info C where A.manid=C.girlid and C.isManager=" + manager + " and A.manid=B.manid");
 
-            MyPaper1.RecordCount = inSql;//记录数
+            MyPaper1.RecordCount = DB.GetCount("select count(*) from Q_member_info A, Q_member_balance B,Q_girl_info C where A.manid=C.girlid and C.isManager=" + manager + " and A.manid=B.manid");//记录数
 
             DataSet ds = new DataSet();
             SqlDataAdapter sda = DB.GetDataAdapter(strSQL);

@@ -32,8 +32,7 @@ namespace QCHAT2010v4_Admin
             Database ADO = new Database();
             string sql = "select A.manid as userid,A.remainPoint as Point,B.duidot,(A.remainPoint*B.duidot/10000) as duirmb from Q_member_balance A,Q_girl_info B where A.remainPoint>10000 and A.manid=B.girlid order by A.remainPoint Desc,gid asc";
             string sqlcount = "select count(*) from Q_member_balance A,Q_girl_info B where A.remainPoint>10000 and A.manid=B.girlid";
-            int sqlRecordCount = ADO.GetCount(sqlcount);
-            MyPaper1.RecordCount = sqlRecordCount;
+            MyPaper1.RecordCount = ADO.GetCount(sqlcount);
 
             DataSet myDataSet = new DataSet();
             System.Data.SqlClient.SqlDataAdapter mySqlDataAdapter = ADO.GetDataAdapter(sql);

@@ -121,9 +121,8 @@ static class Translate
                 if (s[i] == '(') depth++;
                 else if (s[i] == ')' && --depth < 0) { end = i; break; }
             }
-            string head = "select";
             string body = s.Substring(m.Index + m.Length, end - m.Index - m.Length).TrimEnd();
-            s = s.Substring(0, m.Index) + head + body + " limit " + n + s.Substring(end);
+            s = s.Substring(0, m.Index) + "select" + body + " limit " + n + s.Substring(end);
         }
         return s;
     }
