@@ -16,9 +16,6 @@ namespace QCHAT2010v4_Admin
         protected Repeater Repeater1;
 
         private MyCache _mc = new MyCache();
-        public HostManager()
-        {
-        }
         protected void Page_Load(object sender, EventArgs e)
         {
             if (!this.Page.IsPostBack)

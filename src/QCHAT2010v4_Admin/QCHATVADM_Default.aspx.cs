@@ -81,9 +81,5 @@ namespace QCHAT2010v4_Admin
                 }
             }
         }
-
-        public QCHATVADM_Default()
-        {
-        }
     }
 }

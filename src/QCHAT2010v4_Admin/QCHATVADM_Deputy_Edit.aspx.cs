@@ -11,10 +11,6 @@ namespace QCHAT2010v4_Admin
 {
     public class QCHATVADM_Deputy_Edit : System.Web.UI.Page
     {
-        public QCHATVADM_Deputy_Edit()
-        {
-        }
-
         protected System.Web.UI.HtmlControls.HtmlForm Form1;
         protected System.Web.UI.WebControls.Label lbuid;
         protected System.Web.UI.WebControls.Label lbAccount;

@@ -11,10 +11,6 @@ namespace QCHAT2010v4_Admin
 {
     public class QCHATVADM_Exchange_Query : System.Web.UI.Page
     {
-        public QCHATVADM_Exchange_Query()
-        {
-        }
-
         protected System.Web.UI.HtmlControls.HtmlForm Form1;
         protected System.Web.UI.WebControls.Repeater Repeater1;
         protected System.Web.UI.WebControls.Label lbsum;
