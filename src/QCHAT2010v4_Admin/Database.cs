@@ -49,11 +49,16 @@ public class Database
     {
         SqlString = QCHAT_Code.AdmConfig.fireselectcode(SqlString);
         Open();
-        SqlCommand Command = new SqlCommand(SqlString, Connection);
-        int iCount = Convert.ToInt32(Command.ExecuteScalar());
-        Close();
-
-        return (iCount);
+        try
+        {
+            SqlCommand Command = new SqlCommand(SqlString, Connection);
+            int iCount = Convert.ToInt32(Command.ExecuteScalar());
+            return (iCount);
+        }
+        finally
+        {
+            Close();
+        }
     }
 
 
@@ -61,14 +66,18 @@ public class Database
     {
         SqlString = QCHAT_Code.AdmConfig.fireselectcode(SqlString);
         Open();
+        try
+        {
+            SqlCommand Command = new SqlCommand(SqlString, Connection);
 
-        SqlCommand Command = new SqlCommand(SqlString, Connection);
+            string bString = Convert.ToString(Command.ExecuteScalar());
 
-        string bString = Convert.ToString(Command.ExecuteScalar());
-
-        Close();
-
-        return (bString);
+            return (bString);
+        }
+        finally
+        {
+            Close();
+        }
     }
 
     public SqlDataReader GetDataReader(string SqlString)
@@ -110,8 +119,14 @@ public class Database
 
         SqlDataAdapter SqlDA = new SqlDataAdapter(SqlString, Connection);
         DataSet DtSet = new DataSet();
-        SqlDA.Fill(DtSet);
-        Close();
+        try
+        {
+            SqlDA.Fill(DtSet);
+        }
+        finally
+        {
+            Close();
+        }
         return DtSet;
     }
     //返回结果集
