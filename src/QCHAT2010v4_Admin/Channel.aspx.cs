@@ -56,10 +56,10 @@ namespace QCHAT2010v4_Admin
                 double mobilcps = Convert.ToDouble(txtmobilcps.Text.Trim());
  
                 Database ADO = new Database();
-                ADO.ExecuteSQL("update Q_Order_class set cpoint=" + bankpoint + ",cps=" + bankcps + " where cid=1");
-                ADO.ExecuteSQL("update Q_Order_class set cpoint=" + mobilpoint + ",cps=" + mobilcps + " where cid=2");                    
+                bool ok = ADO.ExecuteSQL("update Q_Order_class set cpoint=" + bankpoint + ",cps=" + bankcps + " where cid=1") >= 0;
+                ok = ADO.ExecuteSQL("update Q_Order_class set cpoint=" + mobilpoint + ",cps=" + mobilcps + " where cid=2") >= 0 && ok;
 
-                _mc.SaveCookie("Message", "恭喜，充值通道设置修改成功，正在返回！", 1);
+                _mc.SaveCookie("Message", ok ? "恭喜，充值通道设置修改成功，正在返回！" : "对不起，充值通道设置修改失败，正在返回…", 1);
                 _mc.SaveCookie("reurl", "Channel.aspx", 1);//设置返回的地址
                 Response.Redirect("reurl.aspx",false);
                 return;

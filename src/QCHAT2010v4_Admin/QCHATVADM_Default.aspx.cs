@@ -71,7 +71,7 @@ namespace QCHAT2010v4_Admin
                     }
                     else
                     {
-                        Response.Redirect("Login.html");
+                        Response.Redirect("Login.html", false);
                     }
                 }
                 catch (Exception ex)

@@ -28,8 +28,8 @@ namespace QCHAT2010v4_Admin {
                     Database db = new Database();
                     string sql = "select account,hostid from Q_GirlManager where gid=" + theid;
                     DataSet ds = db.GetDataSet(sql);
-                    string acc = ds.Tables[0].Rows[0]["account"].ToString();
-                    int fzid = Convert.ToInt32(ds.Tables[0].Rows[0]["hostid"]);
+                    string acc = ds.Tables[0].Rows.Count > 0 ? ds.Tables[0].Rows[0]["account"].ToString() : "";
+                    int fzid = ds.Tables[0].Rows.Count > 0 ? Convert.ToInt32(ds.Tables[0].Rows[0]["hostid"]) : 0;
                     if (acc != null && acc != "") {
                         lbaccount.Text = acc;
                         binddphost();

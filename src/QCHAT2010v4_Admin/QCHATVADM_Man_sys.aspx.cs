@@ -165,6 +165,9 @@ namespace QCHAT2010v4_Admin
             }
             catch
             {
+                _mc.SaveCookie("Message", "系统配置修改失败，正在返回…", 1);
+                _mc.SaveCookie("reurl", "Man_sys.aspx", 1);
+                Response.Redirect("reurl.aspx", false);
             }
         }
         #endregion
@@ -196,6 +199,9 @@ namespace QCHAT2010v4_Admin
             }
             catch
             {
+                _mc.SaveCookie("Message", "主播配置修改失败，正在返回…", 1);
+                _mc.SaveCookie("reurl", "Man_sys.aspx", 1);
+                Response.Redirect("reurl.aspx", false);
             }
         }
         #endregion
@@ -238,6 +244,9 @@ namespace QCHAT2010v4_Admin
             }
             catch
             {
+                _mc.SaveCookie("Message", "会员配置修改失败，正在返回…", 1);
+                _mc.SaveCookie("reurl", "Man_sys.aspx", 1);
+                Response.Redirect("reurl.aspx", false);
             }
         }
         #endregion
@@ -294,6 +303,9 @@ namespace QCHAT2010v4_Admin
             }
             catch
             {
+                _mc.SaveCookie("Message", "私聊配置修改失败，正在返回…", 1);
+                _mc.SaveCookie("reurl", "Man_sys.aspx", 1);
+                Response.Redirect("reurl.aspx", false);
             }
         }
         #endregion
@@ -322,6 +334,9 @@ namespace QCHAT2010v4_Admin
             }
             catch
             {
+                _mc.SaveCookie("Message", "监控配置修改失败，正在返回…", 1);
+                _mc.SaveCookie("reurl", "Man_sys.aspx", 1);
+                Response.Redirect("reurl.aspx", false);
             }
         }
         #endregion
@@ -350,6 +365,9 @@ namespace QCHAT2010v4_Admin
             }
             catch
             {
+                _mc.SaveCookie("Message", "视频配置修改失败，正在返回…", 1);
+                _mc.SaveCookie("reurl", "Man_sys.aspx", 1);
+                Response.Redirect("reurl.aspx", false);
             }
         }
         #endregion

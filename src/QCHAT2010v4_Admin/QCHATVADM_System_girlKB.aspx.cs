@@ -65,7 +65,7 @@ namespace QCHAT2010v4_Admin
 
                 _mc.SaveCookie("Message", ok ? "恭喜，主播系统提交兑点申请成功！正在返回…" : "主播系统提交兑点申请失败！正在返回…", 1);
                 _mc.SaveCookie("reurl", Request.Url.ToString(), 1);
-                Response.Redirect("reurl.aspx");
+                Response.Redirect("reurl.aspx", false);
             }
             catch (Exception ex)
             {
